@@ -504,6 +504,35 @@ namespace System
         return string.Empty;
       }
     }
+
+    /// <summary>
+    /// Converts a string to a date in the current culture; DateTime.MinValue when it is empty or no date.
+    /// </summary>
+    /// <param name="text">The text.</param>
+    public static DateTime ToDateTime(this string text)
+    {
+      DateTime result;
+      DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.RoundtripKind, out result);
+      return result;
+    }
+
+    /// <summary>
+    /// Converts a date to a string that <see cref="ToDateTime"/> reads back to the same value.
+    /// </summary>
+    /// <param name="date">The date.</param>
+    public static string DateTimeToString(this DateTime date)
+    {
+      return date.ToString("o", CultureInfo.CurrentCulture);
+    }
+
+    /// <summary>
+    /// Converts a date to a string that <see cref="ToDateTime"/> reads back; null gives an empty string.
+    /// </summary>
+    /// <param name="date">The date.</param>
+    public static string DateTimeToString(this DateTime? date)
+    {
+      return date.HasValue ? date.Value.DateTimeToString() : string.Empty;
+    }
     #endregion //eof DateTime extenstions
         
   }

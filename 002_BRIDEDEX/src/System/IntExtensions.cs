@@ -277,5 +277,20 @@ namespace System
                 return 0;
             }
         }
+
+        /// <summary>
+        /// Convert To Int32 Type
+        /// </summary>
+        public static int ToInt(this object o)
+        {
+            try
+            {
+                return Convert.ToInt32(o);
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+        }
     }//eoc
 }//eons

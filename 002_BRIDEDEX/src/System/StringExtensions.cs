@@ -74,6 +74,16 @@ namespace System
         }//func
 
         /// <summary>
+        /// Convert a string to bool, false when the text is not a boolean
+        /// </summary>
+        public static bool ToBool(this string text)
+        {
+            bool result;
+            bool.TryParse(text, out result);
+            return result;
+        }//func
+
+        /// <summary>
         /// Convert a string to Guid type
         /// </summary>
         public static Guid ToGuid(this string text)

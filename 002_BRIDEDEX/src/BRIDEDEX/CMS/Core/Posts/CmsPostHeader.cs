@@ -6,7 +6,7 @@ namespace BRIDEDEX.CMS.Core.Posts
   /// <summary>
   /// CMS post header.
   /// </summary>
-  public class CmsPostHeader : ICmsPostPart
+  public partial class CmsPostHeader : ICmsPostPart
   {
     #region Fields
     /// <summary>
@@ -124,8 +124,13 @@ namespace BRIDEDEX.CMS.Core.Posts
       // A missing Header element leaves every default unchanged.
       if (xml.IsNull()) { return; }
       Title = xml.Element(XName.Get("Title")).Value("");
+      Description = xml.Element("Description");
+      PublishDate = xml.Element("Date").Value().ToDateTime();
       // A missing Tags element is passed on as null.
       Tags.LoadXml(xml.Element(XName.Get("Tags")));
+      SlugName = xml.Element("Slug").Value();
+      Category = xml.Element("Category").Value();
+      Favorite = xml.Element("Favorite").Value().ToBool();
       IsHeadline = xml.Element(XName.Get("IsHeadline")).Value("False").ToBool();
       // A missing DateTime reads as DateTime.MinValue, treated as "empty" by the date helpers.
       DateTime = xml.Element(XName.Get("DateTime")).Value(DateTime.MinValue.ToString()).ToDateTime();
@@ -146,10 +151,19 @@ namespace BRIDEDEX.CMS.Core.Posts
     /// <returns>XElement.</returns>
     public XElement GetXml()
     {
+      if (this.SlugName.IsNullOrEmpty())
+      {
+        SlugName = this.Title.RemovePolishChars().Trim().Replace(" ", "-").ToLower();
+      }
       // Element names and order must match LoadXml so a saved post reloads unchanged.
       return new XElement(XName.Get("Header"),
         new XElement(XName.Get("Title"), Title),
+        this.Description,
+        new XElement("Date", new XText(this.PublishDate.ToShortDateString())),
+        new XElement("Category", this.Category),
         Tags.GetXml(),
+        new XElement("Slug", this.SlugName),
+        new XElement("Favorite", this.Favorite),
         new XElement(XName.Get("IsHeadline"), IsHeadline.ToString()),
         new XElement(XName.Get("DateTime"), DateTime.DateTimeToString()),
         new XElement(XName.Get("HeadlineFromDate"), HeadlineFromDate.DateTimeToString()),

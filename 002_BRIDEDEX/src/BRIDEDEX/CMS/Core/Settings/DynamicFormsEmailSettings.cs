@@ -1,3 +1,4 @@
+using System;
 using BRIDEDEX.CMS.Core.Security;
 using System.Xml.Linq;
 
