@@ -52,8 +52,10 @@ namespace BRIDEDEX.CMS.Core.Posts
     /// </summary>
     internal CmsPost()
     {
-      // A fresh post gets a generated Id; LoadXml replaces it with the stored one.
+      // A fresh post gets a generated Id and the site default language; LoadXml replaces them
+      // with the stored ones.
       Id = string.Empty.GenerateId();
+      Language = CmsSettings.Instance.DefaultLanguage;
       Header = new CmsPostHeader(this);
       Content = new CmsPostBody(this);
     }
@@ -103,9 +105,9 @@ namespace BRIDEDEX.CMS.Core.Posts
     /// <returns>XElement.</returns>
     public XElement GetXml()
     {
-      // Language is not written back, so a reloaded post takes the default language again.
       return new XElement(XName.Get("Post"),
         new XAttribute(XName.Get("Id"), Id),
+        new XAttribute(XName.Get("Language"), Language),
         Header.GetXml(),
         Content.GetXml());
     }

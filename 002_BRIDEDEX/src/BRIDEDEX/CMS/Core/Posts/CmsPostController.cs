@@ -179,12 +179,11 @@ namespace BRIDEDEX.CMS.Core.Posts
             post.Header.PublishDate = date;
             //slug
             post.Header.SlugName = slug;
-            //split tags and add
+            //split tags and replace
+            post.Header.Tags.Clear();
             if (tags.IsNotNullOrEmpty())
             {
-                // Tags split on comma, semicolon or space, and blank pieces are skipped. Kept tags
-                // are stored untrimmed, and on update they are added to the existing tags, not
-                // replacing them.
+                // Tags split on comma, semicolon or space, and blank pieces are skipped.
                 string[] arTags = tags.Split(new char[] { ',', ';', ' ' });
                 foreach (string tag in arTags)
                 {
@@ -199,11 +198,11 @@ namespace BRIDEDEX.CMS.Core.Posts
             //favorite
             post.Header.Favorite = favorite;
             //xml content
+            post.Content = new CmsPostBody(post);
             if (content.IsNotNullOrEmpty())
             {
-                // The body is parsed the same way, and its child nodes are appended to existing
-                // content, so an update adds to the body rather than replacing it.
-                XElement xml = XElement.Parse("<body>" + content.ReplaceHtmlCharacterExtended() + "</body>");
+                // The body is parsed the same way, and its child nodes replace the old body.
+                XElement xml = XElement.Parse("<body xmlns=\"http://www.w3.org/1999/xhtml\">" + content.ReplaceHtmlCharacterExtended() + "</body>");
                 post.Content.Add(xml.Nodes());
             }
         }//func

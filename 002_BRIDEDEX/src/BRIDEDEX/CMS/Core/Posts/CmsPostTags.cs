@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Linq;
 
 namespace BRIDEDEX.CMS.Core.Posts
@@ -45,7 +46,10 @@ namespace BRIDEDEX.CMS.Core.Posts
     /// <returns>CmsPostTags</returns>
     public static CmsPostTags GetAllTags()
     {
-      return null;
+      // Each tag once, compared ignoring case as the store's queries compare.
+      var allTags = new CmsPostTags();
+      allTags.AddRange(CmsPostController.Posts.SelectMany(x => x.Header.Tags).GroupBy(x => x.Tag.ToLower()).Select(x => x.First()));
+      return allTags;
     }
     #endregion // Public
     #region ICmsPostPart Members
@@ -58,7 +62,8 @@ namespace BRIDEDEX.CMS.Core.Posts
     {
       // Existing tags are cleared first, so loading replaces tags rather than appending.
       this.Clear();
-      // xml must not be null here; a header with no Tags element passes null.
+      // A header with no Tags element passes null and gets no tags.
+      if (xml == null) { return; }
       foreach (var xel in xml.Elements())
       {
         // Each child's text becomes a tag whatever the element name; duplicates are kept.
