@@ -20,15 +20,23 @@ namespace BRIDEDEX.Tests
     /// </summary>
     static class Site
     {
-        public static readonly string Dir = Path.Combine(Path.GetTempPath(), "bridedex-tests-" + Guid.NewGuid().ToString("N")) + "/";
+        public static readonly string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site") + "/";
 
         static Site()
         {
+            if (Directory.Exists(Dir))
+            {
+                Directory.Delete(Dir, true);
+            }
             Directory.CreateDirectory(Dir + "App_Data/posts");
+            // The site's Web.config registers the XmlMembershipProvider.
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Web.config"), Dir + "Web.config");
             AppDomain.CurrentDomain.SetData(".appPath", Dir);
             AppDomain.CurrentDomain.SetData(".appVPath", "/app");
             AppDomain.CurrentDomain.SetData(".hostingVirtualPath", "/app");
             AppDomain.CurrentDomain.SetData(".hostingInstallDir", "/usr/lib/mono/4.5");
+            // Hosted as a site, Mono reads its Web.config rather than the entry assembly's config.
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
         }
 
         /// <summary>

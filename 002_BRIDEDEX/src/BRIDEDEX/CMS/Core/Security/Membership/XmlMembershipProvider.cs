@@ -286,8 +286,13 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 		public override bool UnlockUser(string userName) {
 			var user = this.GetUser(userName);
 			if (user.IsNotNull()) {
-				user.UnlockUser();
-				user.SaveUser();
+				// MembershipUser.UnlockUser() calls back here, and IsLockedOut has no setter: the
+				// unlocked user is a copy that takes the locked one's place.
+				var unlockedUser = new MembershipUser(user.ProviderName, user.UserName, user.ProviderUserKey,
+					user.Email, user.PasswordQuestion, user.Comment, user.IsApproved,
+					false, user.CreationDate, user.LastLoginDate, user.LastActivityDate, user.LastPasswordChangedDate, user.LastLockoutDate);
+				Users[Users.IndexOf(user)] = unlockedUser;
+				unlockedUser.SaveUser();
 				return true;
 			}
 
