@@ -220,11 +220,11 @@ namespace System
     public static int QuarterOfDate(DateTime dDate)
     {
       int year = dDate.Year;
-      // Quarter ends are midnight of their last day, so a time later on 31 March falls outside Q1
-      // and the next quarter too, giving 0.
+      // Quarter ends are midnight of their last day, so the day of the date is compared, and a
+      // time later on 31 March still falls in Q1.
       for (int i = 1; i <= 4; i++)
       {
-        if (dDate.IsBetween(GetStartOfQuarter(i, year), GetEndOfQuarter(i, year)))
+        if (dDate.Date.IsBetween(GetStartOfQuarter(i, year), GetEndOfQuarter(i, year)))
         {
           return i;
         }

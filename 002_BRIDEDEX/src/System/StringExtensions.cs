@@ -18,12 +18,12 @@ namespace System
             if (!string.IsNullOrEmpty(text))
             {
                 // Matches a single letter or digit with whitespace on both sides. The evaluator
-                // keeps a space before it and binds it to the next word with a non-breaking space,
-                // so it is not left alone at the end of a line.
-                string wordPattern = @"\s+([aiouwzAIOUWZ0123456789])\s+";
+                // binds it to the next word with a non-breaking space, so it is not left alone at
+                // the end of a line.
+                string wordPattern = @"(?<=\s)([aiouwzAIOUWZ0123456789])\s+";
                 Regex tagRegex = new Regex(wordPattern);
-                // Matches do not overlap because each one uses up its trailing whitespace, so in
-                // "a i b" only the "a" is joined.
+                // The whitespace before is looked behind, not used up, so in "a i b" both the "a"
+                // and the "i" are joined.
                 text = tagRegex.Replace(text, new MatchEvaluator(orphansCharsMatchEvaluator));//change the string.
             }
             return text;
@@ -31,9 +31,8 @@ namespace System
 
         static string orphansCharsMatchEvaluator(Match m)
         {
-            // The whitespace on both sides collapses to a normal space before and the hard space
-            // after, e.g. " w " becomes " w&#160;".
-            return " " + m.ToString().Trim() + HARD_SPACE_REPLACEMENT;   
+            // The whitespace after becomes the hard space, e.g. " w " becomes " w&#160;".
+            return m.ToString().Trim() + HARD_SPACE_REPLACEMENT;   
         }//eof - orphansEvaluator
 
         /// <summary>
