@@ -86,10 +86,8 @@ namespace Example
 
         public ActionResult Page(string slug)
         {
-            // Plug-ins are the IPlugin classes of the site's assemblies, each at its page slug name.
-            IPlugin plugin = BuildManager.GetReferencedAssemblies().Cast<Assembly>().SelectMany(Types)
-                .Where(t => typeof(IPlugin).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract)
-                .Select(t => (IPlugin)Activator.CreateInstance(t))
+            // A new plug-in for each request, since it holds the request's context.
+            IPlugin plugin = PluginTypes.Value.Select(t => (IPlugin)Activator.CreateInstance(t))
                 .FirstOrDefault(x => string.Equals(x.GetPageSlugName(), slug, StringComparison.OrdinalIgnoreCase));
             if (plugin != null)
             {
@@ -110,6 +108,13 @@ namespace Example
             return Layout(post.Header.Title, "<p class=\"post-info\">" + post.Header.PublishDate.ToShortDateString() + ", " + Encode(post.Header.Author)
                 + "; tags: " + Encode(string.Join(", ", post.Header.Tags.Select(x => x.Tag))) + "</p>\n<article>" + post.Content.GetHtmlText(Url) + "</article>", "");
         }
+
+        /// <summary>
+        /// Plug-ins are the IPlugin classes of the site's assemblies, each at its page slug name;
+        /// they are looked for once.
+        /// </summary>
+        static readonly Lazy<Type[]> PluginTypes = new Lazy<Type[]>(() => BuildManager.GetReferencedAssemblies().Cast<Assembly>()
+            .SelectMany(Types).Where(t => typeof(IPlugin).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract).ToArray());
 
         static Type[] Types(Assembly assembly)
         {
