@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using System.Web.Security;
 using System.Xml.Linq;
 using Xunit;
@@ -50,13 +51,58 @@ namespace BRIDEDEX.Tests
         public void CreatedUserIsSavedHashedAndLogsIn()
         {
             Assert.Equal(MembershipCreateStatus.Success, Create("anna", "secret1", "anna@example.org"));
+            Assert.Equal(MembershipCreateStatus.Success, Create("anna2", "secret1", "anna2@example.org"));
 
-            Assert.Equal(Hash("secret1"), StoredUser("anna").Element("Password").Value);
+            // Salted: never the password's plain hash, and another for each user.
+            Assert.NotEqual(Hash("secret1"), StoredUser("anna").Element("Password").Value);
+            Assert.NotEqual(StoredUser("anna2").Element("Password").Value, StoredUser("anna").Element("Password").Value);
             Assert.Equal("anna@example.org", StoredUser("anna").Element("Email").Value);
             Assert.True(Membership.ValidateUser("anna", "secret1"));
             Assert.False(Membership.ValidateUser("anna", "wrong1"));
             Assert.False(Membership.ValidateUser("nobody", "secret1"));
             Assert.True(Membership.ValidateUser("stored", "stored1"));
+        }
+
+        [Fact]
+        public void UsersNotApprovedOrLockedOutByFiveWrongPasswordsDoNotLogIn()
+        {
+            MembershipCreateStatus status;
+            Membership.CreateUser("waiting", "secret1", "waiting@example.org", null, null, false, out status);
+            Assert.False(Membership.ValidateUser("waiting", "secret1"));
+
+            Create("tomek", "secret1", "tomek@example.org");
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.False(Membership.ValidateUser("tomek", "wrong1"));
+            }
+            // The right password clears the count.
+            Assert.True(Membership.ValidateUser("tomek", "secret1"));
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.False(Membership.ValidateUser("tomek", "wrong1"));
+            }
+            Assert.True(Membership.GetUser("tomek").IsLockedOut);
+            Assert.Equal("True", StoredUser("tomek").Element("IsLockedOut").Value);
+            Assert.False(Membership.ValidateUser("tomek", "secret1"));
+
+            Assert.True(Membership.Provider.UnlockUser("tomek"));
+            Assert.True(Membership.ValidateUser("tomek", "secret1"));
+        }
+
+        [Fact]
+        public void UsersCreatedByRequestsAtOnceAreAllKept()
+        {
+            Parallel.For(0, 20, i =>
+            {
+                Site.Request();
+                Assert.Equal(MembershipCreateStatus.Success, Create("many" + i, "secret1", "many" + i + "@example.org"));
+            });
+
+            for (int i = 0; i < 20; i++)
+            {
+                Assert.NotNull(Membership.GetUser("many" + i));
+                Assert.NotNull(StoredUser("many" + i));
+            }
         }
 
         [Fact]

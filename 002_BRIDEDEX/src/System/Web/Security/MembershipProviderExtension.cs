@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Web;
 using System.Web.Security;
 using System.Xml.Linq;
@@ -8,6 +9,10 @@ using BRIDEDEX.CMS.Core.Security;
 
 namespace System.Web.Security
 {
+    /// <summary>
+    /// Each method runs alone, so a request that reads or changes Users.xml does not meet another
+    /// one's half-written file or overwrite its changes.
+    /// </summary>
     internal static class MembershipProviderExtension
     {
 
@@ -15,6 +20,7 @@ namespace System.Web.Security
         /// Users.xml is read directly; user names are compared trimmed and case-insensitively.
         /// Returns null when the file or user is missing.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static string GetEncryptedPassword(this XmlMembershipProvider provider, string userName)
         {
             string path = HttpContext.Current.Server.MapPath("~/App_Data/Users.xml");
@@ -34,6 +40,7 @@ namespace System.Web.Security
         /// Saves the whole file again after changing the Password element; returns false when the
         /// file or user is missing.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static bool SetEncryptedPassword(this XmlMembershipProvider provider, string userName, string newPassword)
         {            
             string path = HttpContext.Current.Server.MapPath("~/App_Data/Users.xml");
@@ -51,6 +58,7 @@ namespace System.Web.Security
             return false;
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void DeleteUser(this MembershipUser user)
         {
             if (user.IsNotNull())
@@ -79,6 +87,7 @@ namespace System.Web.Security
         /// New users need a password. Existing users keep their stored password, user name and
         /// CreationDate; the other fields are overwritten.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void SaveUser(this MembershipUser user, string password)
         {
             if (user.IsNotNull())

@@ -13,15 +13,32 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 		const string PROVIDER_NAME = "XmlMembershipProvider";
 		string m_ApplicationName = "BRIDEDEX.CMS";
 
+		static readonly object m_UsersLock = new object();
 		static List<MembershipUser> m_Users = null;
+		// Times of wrong passwords by lower-case user name, for the lockout.
+		static readonly Dictionary<string, List<DateTime>> m_FailedPasswordAttempts = new Dictionary<string, List<DateTime>>();
 		internal static List<MembershipUser> Users {
 			get {
-				if( m_Users.IsNull() ) {
-					m_Users = new List<MembershipUser>();
-					LoadUsers();
-				}
+				// Other requests wait until the list is loaded whole.
+				lock( m_UsersLock ) {
+					if( m_Users.IsNull() ) {
+						m_Users = new List<MembershipUser>();
+						LoadUsers();
+					}
 
-				return m_Users;
+					return m_Users;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Changes a copy of the list that then takes its place, so requests that go through the list meanwhile keep the one they have
+		/// </summary>
+		static void ChangeUsers(Action<List<MembershipUser>> change) {
+			lock( m_UsersLock ) {
+				var users = new List<MembershipUser>( Users );
+				change( users );
+				m_Users = users;
 			}
 		}
 
@@ -106,7 +123,27 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 			}
 		}
 
+		/// <summary>
+		/// Base64 of a random 16-byte salt followed by the password's PBKDF2 (HMAC-SHA256) hash
+		/// </summary>
 		private string Encrypt(string plainMessage) {
+			byte[] salt = new byte[16];
+			using (var random = System.Security.Cryptography.RandomNumberGenerator.Create()) {
+				random.GetBytes(salt);
+			}
+			return this.Encrypt(plainMessage, salt);
+		}
+
+		private string Encrypt(string plainMessage, byte[] salt) {
+			using (var pbkdf2 = new System.Security.Cryptography.Rfc2898DeriveBytes(plainMessage, salt, 10000, System.Security.Cryptography.HashAlgorithmName.SHA256)) {
+				return Convert.ToBase64String(salt.Concat(pbkdf2.GetBytes(32)).ToArray());
+			}
+		}
+
+		/// <summary>
+		/// The unsalted SHA-256 hash that passwords saved before the salt have in Users.xml
+		/// </summary>
+		private string EncryptUnsalted(string plainMessage) {
 			byte[] data = Encoding.UTF8.GetBytes(plainMessage);
 
 			using (System.Security.Cryptography.HashAlgorithm sha = new System.Security.Cryptography.SHA256Managed()) {
@@ -116,11 +153,15 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 		}
 
 		private bool CheckPassword(string password, string encryptedPassword) {
-			return this.Encrypt(password) == encryptedPassword;
+			// A salted hash is 64 Base64 characters, an unsalted one 44.
+			if (encryptedPassword.IsNotNull() && encryptedPassword.Length == 64) {
+				return this.Encrypt(password, encryptedPassword.Base64ToByteArray().Take(16).ToArray()) == encryptedPassword;
+			}
+			return this.EncryptUnsalted(password) == encryptedPassword;
 		}
 
 		public override bool ChangePassword(string username, string oldPassword, string newPassword) {
-			if (newPassword.IsNotNullOrEmpty() && oldPassword != newPassword) {
+			if (newPassword.IsNotNullOrEmpty() && newPassword.Length >= MinRequiredPasswordLength && oldPassword != newPassword) {
 				var user = this.GetUser(username);
 				if (user.IsNotNull() && this.CheckPassword(oldPassword, this.GetEncryptedPassword(username))) {
 					return this.SetEncryptedPassword(username, Encrypt(newPassword));
@@ -137,7 +178,7 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 		public override MembershipUser CreateUser(string username, string password, string email, string passwordQuestion, string passwordAnswer, bool isApproved, object providerUserKey, out MembershipCreateStatus status) {
 			var validatingPasswordArgs = new ValidatePasswordEventArgs(username, password, true);
 			this.OnValidatingPassword(validatingPasswordArgs);
-			if (validatingPasswordArgs.Cancel) {
+			if (validatingPasswordArgs.Cancel || password.IsNullOrEmpty() || password.Length < MinRequiredPasswordLength) {
 				status = MembershipCreateStatus.InvalidPassword;
 				return null;
 			}
@@ -170,7 +211,7 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 				email, passwordQuestion, string.Empty, isApproved,
 				false, DateTime.Now, DateTime.MinValue, DateTime.MinValue, DateTime.Now, DateTime.MinValue);
 			
-			Users.Add(newUser);
+			ChangeUsers(x => x.Add(newUser));
 			newUser.SaveUser(Encrypt( password) );
 			
 			status = MembershipCreateStatus.Success;
@@ -182,7 +223,7 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 			var user = this.GetUser(username);
 			if (user.IsNotNull()) {
 				user.DeleteUser();
-				Users.Remove(user);
+				ChangeUsers(x => x.Remove(user));
 				return true;
 			}
 
@@ -195,7 +236,7 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 			var userCollection = new MembershipUserCollection();
 
 			var users = Users.Where(x => x.Email.ToLower().Trim() == emailToMatch.ToLower().Trim());
-			foreach (var user in users) {
+			foreach (var user in users.Skip(pageIndex * pageSize).Take(pageSize)) {
 				userCollection.Add(user);
 			}
 			totalRecords = users.Count();
@@ -209,7 +250,7 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 			var userCollection = new MembershipUserCollection();
 
 			var users = Users.Where(x => x.UserName.ToLower().Trim() == usernameToMatch.ToLower().Trim());
-			foreach (var user in users) {
+			foreach (var user in users.Skip(pageIndex * pageSize).Take(pageSize)) {
 				userCollection.Add(user);
 			}
 			totalRecords = users.Count();
@@ -222,7 +263,7 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 
 			var userCollection = new MembershipUserCollection();
 			
-			foreach(var user in Users) {
+			foreach(var user in Users.Skip(pageIndex * pageSize).Take(pageSize)) {
 				userCollection.Add( user );
 			}
 
@@ -286,17 +327,43 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 		public override bool UnlockUser(string userName) {
 			var user = this.GetUser(userName);
 			if (user.IsNotNull()) {
-				// MembershipUser.UnlockUser() calls back here, and IsLockedOut has no setter: the
-				// unlocked user is a copy that takes the locked one's place.
-				var unlockedUser = new MembershipUser(user.ProviderName, user.UserName, user.ProviderUserKey,
-					user.Email, user.PasswordQuestion, user.Comment, user.IsApproved,
-					false, user.CreationDate, user.LastLoginDate, user.LastActivityDate, user.LastPasswordChangedDate, user.LastLockoutDate);
-				Users[Users.IndexOf(user)] = unlockedUser;
-				unlockedUser.SaveUser();
+				// MembershipUser.UnlockUser() calls back here, so the user is not unlocked through it.
+				SetLockedOut(user, false, user.LastLockoutDate);
 				return true;
 			}
 
 			return false;
+		}
+
+		/// <summary>
+		/// IsLockedOut has no setter: a copy of the user with the new lock takes the user's place and is saved
+		/// </summary>
+		static void SetLockedOut(MembershipUser user, bool isLockedOut, DateTime lastLockoutDate) {
+			var changedUser = new MembershipUser(user.ProviderName, user.UserName, user.ProviderUserKey,
+				user.Email, user.PasswordQuestion, user.Comment, user.IsApproved,
+				isLockedOut, user.CreationDate, user.LastLoginDate, user.LastActivityDate, user.LastPasswordChangedDate, lastLockoutDate);
+			ChangeUsers(x => x[x.IndexOf(user)] = changedUser);
+			changedUser.SaveUser();
+		}
+
+		/// <summary>
+		/// Counts a wrong password of the user, or clears the count at a right one; MaxInvalidPasswordAttempts wrong ones
+		/// within PasswordAttemptWindow minutes lock the user out
+		/// </summary>
+		void CountPasswordAttempt(MembershipUser user, bool isWrong) {
+			lock( m_FailedPasswordAttempts ) {
+				string key = user.UserName.Trim().ToLower();
+				var attempts = m_FailedPasswordAttempts.ContainsKey(key) ? m_FailedPasswordAttempts[key] : new List<DateTime>();
+				attempts.RemoveAll(x => !isWrong || x < DateTime.Now.AddMinutes(-PasswordAttemptWindow));
+				if (isWrong) {
+					attempts.Add(DateTime.Now);
+				}
+				m_FailedPasswordAttempts[key] = attempts;
+				if (attempts.Count >= MaxInvalidPasswordAttempts) {
+					attempts.Clear();
+					SetLockedOut(user, true, DateTime.Now);
+				}
+			}
 		}
 
 		public override void UpdateUser(MembershipUser user) {
@@ -307,8 +374,11 @@ namespace BRIDEDEX.CMS.Core.Security.Membership {
 		public override bool ValidateUser(string username, string password) {
 			var user = GetUser(username);
 
-			if (user.IsNotNull()) {
-				if (this.CheckPassword(password, user.GetPassword())) {
+			// Users not approved or locked out do not log in.
+			if (user.IsNotNull() && user.IsApproved && !user.IsLockedOut) {
+				bool isRight = this.CheckPassword(password, user.GetPassword());
+				this.CountPasswordAttempt(user, !isRight);
+				if (isRight) {
 					user.LastLoginDate = DateTime.Now;
 					user.SaveUser();
 					return true;
