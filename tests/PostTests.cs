@@ -133,13 +133,21 @@ namespace BRIDEDEX.Tests
         {
             var post = Post("5", "en-US", "links", "Anna", "News", false);
             post.Element("Content").ReplaceNodes(XElement.Parse("<body xmlns=\"http://www.w3.org/1999/xhtml\"><p>Kot w domu <img src=\"img/a.png\" />"
-                + "<a href=\"http://example.org/x\">x</a><a href=\"/about\">o</a></p></body>"));
-            Site.Posts(post);
+                + "<a href=\"http://example.org/x\">x</a><a href=\"/about\">o</a><a href=\"#top\">t</a><a href=\"mailto:anna@example.org\">m</a></p></body>"));
+            var empty = Post("6", "en-US", "empty", "Anna", "News", false);
+            empty.Element("Content").RemoveNodes();
+            Site.Posts(post, empty);
             var url = Site.Request();
 
             string html = CmsPostController.GetPostById("5").Content.GetHtmlText(url);
 
-            Assert.Equal("<p >Kot w&#160;domu <img src=\"/app/img/a.png\" /><a href=\"http://example.org/x\">x</a><a href=\"/app/about\">o</a></p>", html);
+            Assert.Equal("<p >Kot w&#160;domu <img src=\"/app/img/a.png\" /><a href=\"http://example.org/x\">x</a><a href=\"/app/about\">o</a>"
+                + "<a href=\"#top\">t</a><a href=\"mailto:anna@example.org\">m</a></p>", html);
+
+            // A post loaded with no body takes content.
+            CmsPost emptyPost = CmsPostController.GetPostById("6");
+            emptyPost.Content.Add(new XElement(XName.Get("p", "http://www.w3.org/1999/xhtml"), "Added"));
+            Assert.Equal("<p >Added</p>", emptyPost.Content.GetHtmlText(url));
         }
     }
 }

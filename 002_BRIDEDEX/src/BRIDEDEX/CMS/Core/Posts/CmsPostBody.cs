@@ -57,7 +57,6 @@ namespace BRIDEDEX.CMS.Core.Posts
     /// <returns>System.String</returns>
     public string GetHtmlText(UrlHelper Url)
     {
-      // LoadXml may set Body to null when the Content element has no children.
       if (Body.IsNotNull())
       {
         // Links are rewritten on a clone so the stored body keeps its original relative paths.
@@ -81,7 +80,8 @@ namespace BRIDEDEX.CMS.Core.Posts
             }
           }
         }
-        // href values get the same rule as img src, so mailto: or # links are rewritten too.
+        // href values get the same rule as img src, but links within the page (#) and mail links
+        // (mailto:) stay unchanged.
         var aTags = clone.Descendants().Where(x => x.Name.LocalName.ToLower() == "a" && x.Attribute("href") != null);
         string strHref;
         if (aTags.Count() > 0)
@@ -89,7 +89,7 @@ namespace BRIDEDEX.CMS.Core.Posts
           foreach (var img in aTags)
           {
             strHref = img.Attribute("href").Value();
-            if (!strHref.StartsWith("http"))
+            if (!strHref.StartsWith("http") && !strHref.StartsWith("#") && !strHref.StartsWith("mailto:"))
             {
               if (!strHref.StartsWith("/"))
               {
@@ -130,7 +130,8 @@ namespace BRIDEDEX.CMS.Core.Posts
     public void LoadXml(XElement xml)
     {
       // Only the first child element of Content is kept as the body; other children are dropped.
-      Body = xml.Elements().FirstOrDefault();
+      // A Content element with no children gives an empty XHTML body, so Add still works.
+      Body = xml.Elements().FirstOrDefault() ?? new XElement(XName.Get("body", "http://www.w3.org/1999/xhtml"));
     }
 
     /// <summary>

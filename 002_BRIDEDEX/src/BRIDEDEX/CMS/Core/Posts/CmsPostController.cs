@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Web.Mvc;
 using System.Xml.Linq;
 
@@ -20,11 +21,12 @@ namespace BRIDEDEX.CMS.Core.Posts
 
         static CmsPostController() { }//cctor
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void LoadPosts()
         {
-            // The list is replaced before loading, so a reload drops posts added or changed only
-            // in memory.
-            posts = new List<CmsPost>();
+            // The list is replaced once loaded whole, so a reload drops posts added or changed only
+            // in memory, and readers never see it half loaded.
+            var loadedPosts = new List<CmsPost>();
             string contentDir = System.Web.HttpContext.Current.Server.MapPath("~/App_Data/posts/");
 
 
@@ -35,12 +37,14 @@ namespace BRIDEDEX.CMS.Core.Posts
 
                 foreach (string item in files)
                 {
-                    posts.Add(CmsPost.Load(item));
+                    loadedPosts.Add(CmsPost.Load(item));
                 }
             }
+            posts = loadedPosts;
         }//func
 
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static CmsPost AddPost(string title, string description, DateTime date, string author, string category, string tags,
             string slug, string content, bool favorite)
         {
@@ -49,10 +53,11 @@ namespace BRIDEDEX.CMS.Core.Posts
             setPostData(title, description, date, author, category, tags, slug, content, favorite, post);
 
             // Reading Posts makes sure the lazy load runs before the add. Otherwise the next
-            // access would reload and drop the post.
+            // access would reload and drop the post. A copy with the post takes the list's place, so
+            // readers go on with the list they have.
             if (Posts.IsNotNull())
             {
-                posts.Add(post);
+                posts = new List<CmsPost>(posts) { post };
             }
 
             return post;
