@@ -60,7 +60,7 @@ namespace BRIDEDEX.Tests
         [Fact]
         public void SlideShowShowsTheFirstSlideAndScriptsEverySlide()
         {
-            var slides = new SlideShowItems(XElement.Parse("<SlideShow><Slide Title=\"One\" ImageFileName=\"1.jpg\" Url=\"one\" />"
+            var slides = new SlideShowItems(XElement.Parse("<SlideShow><Slide Title=\"Anna's office\" ImageFileName=\"1.jpg\" Url=\"one\" />"
                 + "<Slide Title=\"Two\" ImageFileName=\"2.jpg\" IsFirst=\"true\" /><Slide Title=\"Three\" ImageFileName=\"3.jpg\" Url=\"http://example.org\" /></SlideShow>"));
 
             Assert.Equal("<div class=\"slide-container\"><img src=\"/app/Content/slideshow/2.jpg\" alt=\"Two\" title=\"Two\" /><span class=\"slide-caption\">Two</span></div>",
@@ -70,6 +70,7 @@ namespace BRIDEDEX.Tests
             Assert.Equal(new[] { "link_to: '/app/one'", "link_to: 'http://example.org'" }, Regex.Matches(script, "link_to: '[^']*'").Cast<Match>().Select(x => x.Value));
             Assert.Equal(2, Regex.Matches(script, "}, ").Count);
             Assert.Contains("slides: slides", script);
+            Assert.Contains("caption: 'Anna\\u0027s office',", script);
 
             var untitled = new SlideShowItems(XElement.Parse("<SlideShow><Slide ImageFileName=\"1.jpg\" /><Slide ImageFileName=\"2.jpg\" /></SlideShow>"));
             Assert.Equal("<div class=\"slide-container\"><img src=\"/app/Content/slideshow/1.jpg\" alt=\"\" title=\"\" /></div>",

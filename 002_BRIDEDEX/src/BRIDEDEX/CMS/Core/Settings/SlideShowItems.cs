@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
@@ -95,12 +96,12 @@ namespace BRIDEDEX.CMS.Core.Settings
       sb.AppendLine("$(document).ready(function () { ");
       sb.AppendLine("var slides = Array( ");
       var strUrl = string.Empty;
-      // Title and URLs are written inside single-quoted JavaScript strings without escaping.
+      // Title and URLs are written inside single-quoted JavaScript strings, escaped for them.
       foreach (var slide in this)
       {
         sb.AppendLine("\t{ ");
-        sb.AppendLine("\t\turl: '" + Url.Content("~/Content/slideshow/" + slide.ImageFileName) + "',");
-        sb.AppendLine("\t\tcaption: '" + slide.Title + "',");
+        sb.AppendLine("\t\turl: '" + HttpUtility.JavaScriptStringEncode(Url.Content("~/Content/slideshow/" + slide.ImageFileName)) + "',");
+        sb.AppendLine("\t\tcaption: '" + HttpUtility.JavaScriptStringEncode(slide.Title) + "',");
         // link_to is emitted only when the slide has a URL.
         if (slide.Url.IsNotNull())
         {
@@ -115,7 +116,7 @@ namespace BRIDEDEX.CMS.Core.Settings
             }
             strUrl = Url.Content("~/" + strUrl);
           }
-          sb.AppendLine("\t\tlink_to: '" + strUrl + "'");
+          sb.AppendLine("\t\tlink_to: '" + HttpUtility.JavaScriptStringEncode(strUrl) + "'");
         }
         // Comparing with Last() keeps a trailing comma out of the array; the comparison is by
         // reference.
