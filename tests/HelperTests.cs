@@ -86,6 +86,9 @@ namespace BRIDEDEX.Tests
             Assert.NotNull(plain.Element("new").Attribute("x"));
             Assert.Equal(plain.ToString(), plain.ToByteArray().ToXElement().ToString());
             Assert.Equal("text bold", XElement.Parse("<r><a>text bold</a></r>").ToDataSet().Tables["r"].Rows[0]["a"]);
+            XElement bold = plain.Element("new").Element("b");
+            Assert.Same(bold, bold.GetParent("root", "b"));
+            Assert.Same(plain, bold.GetParent("root"));
         }
     }
 }

@@ -323,9 +323,8 @@ namespace System.Xml.Linq
             return null;
         }
         /// <summary>
-        /// Recursive walk up the tree. The first name that does not match the element or its parent
-        /// sends the whole name list on to the parent, so later names are only tried at the element
-        /// once the parent chain has been searched.
+        /// Recursive walk up the tree. Every name is tried at the element and its parent before the
+        /// whole name list is sent on to the parent.
         /// </summary>
         public static XElement GetParent(this XElement element, params string[] localNames)
         {
@@ -344,11 +343,12 @@ namespace System.Xml.Linq
                         {
                             return element.Parent;
                         }
-                        else
-                        {
-                            return element.Parent.GetParent(localNames);
-                        }
                     }
+                }
+
+                if (element.Parent != null)
+                {
+                    return element.Parent.GetParent(localNames);
                 }
             }
 
