@@ -10,7 +10,7 @@ namespace BRIDEDEX.CMS.Core.Settings
     /// A list of tile entries read from one XML element, one entry per child element, with a
     /// language that defaults to en-US.
     /// </summary>
-    public class TileItems : List<TimeItem>
+    public class TileItems : List<TileItem>
     {
         public string Language { get; private set; }
 
@@ -29,9 +29,9 @@ namespace BRIDEDEX.CMS.Core.Settings
                 this.Language = xml.Attribute("Language").Value();//language
 
                 // Every child element becomes an item, whatever its name.
-                foreach (XElement xeTimeItem in xml.Elements())
+                foreach (XElement xeTileItem in xml.Elements())
                 {
-                    this.Add(new TimeItem(xeTimeItem));
+                    this.Add(new TileItem(xeTileItem));
                 }
             }
         }//cctor
@@ -39,7 +39,7 @@ namespace BRIDEDEX.CMS.Core.Settings
         public string GetHtml(UrlHelper Url)
         {
             StringBuilder builder = new StringBuilder();
-            foreach (TimeItem item in this)
+            foreach (TileItem item in this)
             {
                 builder.AppendLine(item.GetHtml(Url));
             }

@@ -10,17 +10,17 @@ using System.Web.UI;
 using System.Runtime.CompilerServices;
 
 namespace BRIDEDEX.CMS.Core.Settings {
-	public class TimeItem {
+	public class TileItem {
 		XElement title;
 
 		public string Background { get; private set; }
         public string Color { get; private set; }
         public string Url { get; private set; }
 
-		private TimeItem() {
+		private TileItem() {
 		}
 
-		public TimeItem(XElement xml)
+		public TileItem(XElement xml)
 			: this() {
 
 			if (xml.IsNotNull()) {
