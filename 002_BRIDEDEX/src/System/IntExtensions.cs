@@ -109,7 +109,7 @@ namespace System
                     // For larger values each full block of 25 adds the last letter, then the
                     // remainder adds one more. Example: 27 gives one block, rest 1, so "ZB"; 25
                     // gives "Z" plus rest -1, so just "Z".
-                    int full = (value / ABC.Length).ToInt();
+                    int full = value / ABC.Length;
                     for (int i = 0; i < full; i++)
                     {
                         result += ABC[ABC.Length - 1];

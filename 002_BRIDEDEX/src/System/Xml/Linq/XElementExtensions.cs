@@ -108,7 +108,7 @@ namespace System.Xml.Linq
         /// The element is written into a memory stream, rewound to the start and read with schema
         /// inference; without the Seek, ReadXml would start at the end and read nothing.
         /// </summary>
-        public static System.Data.DataSet ToDataSet(this XElement e)
+        public static DataSet ToDataSet(this XElement e)
         {
             if (e != null)
             {
@@ -135,7 +135,7 @@ namespace System.Xml.Linq
         /// </summary>
         public static XElement RenameElements(this XElement e, string oldName, string newName)
         {
-            IEnumerable<XElement> elements = e.DescendantsAndSelf().Where<XElement>(xe => xe.Name.LocalName == oldName);
+            IEnumerable<XElement> elements = e.DescendantsAndSelf().Where(xe => xe.Name.LocalName == oldName);
             foreach (XElement element in elements.ToArray())
             {
                 element.Name = XName.Get(newName, element.Name.NamespaceName);
@@ -148,7 +148,7 @@ namespace System.Xml.Linq
         /// </summary>
         public static XElement RenameAttributes(this XElement e, string oldName, string newName)
         {
-            IEnumerable<XElement> elements = e.DescendantsAndSelf().Where<XElement>(xe => xe.Attribute(oldName) != null);
+            IEnumerable<XElement> elements = e.DescendantsAndSelf().Where(xe => xe.Attribute(oldName) != null);
             foreach (XElement element in elements.ToArray())
             {
                 element.Add(new XAttribute(newName, element.Attribute(oldName).Value));
@@ -158,7 +158,7 @@ namespace System.Xml.Linq
         }
         public static XElement RenameAttributesValues(this XElement e, string attributeName, string oldValue, string newValue)
         {
-            IEnumerable<XAttribute> attributes = e.DescendantsAndSelf().Where<XElement>(xe => xe.Attribute(attributeName) != null && xe.Attribute(attributeName).Value == oldValue).Select(xe => xe.Attribute(attributeName));
+            IEnumerable<XAttribute> attributes = e.DescendantsAndSelf().Where(xe => xe.Attribute(attributeName) != null && xe.Attribute(attributeName).Value == oldValue).Select(xe => xe.Attribute(attributeName));
             foreach (XAttribute attr in attributes.ToArray())
             {
                 attr.Value = newValue;
@@ -208,7 +208,7 @@ namespace System.Xml.Linq
         {
             if (e != null)
             {
-                IEnumerable<XAttribute> element = e.Attributes().Where<XAttribute>(x => x.Name.LocalName == attributeLocalName);
+                IEnumerable<XAttribute> element = e.Attributes().Where(x => x.Name.LocalName == attributeLocalName);
                 if (element.Count() > 0)
                 {
                     element.Remove();
@@ -290,12 +290,12 @@ namespace System.Xml.Linq
 
         public static XElement GetBy(this IEnumerable<XElement> elements, string localName)
         {
-            return elements.Where<XElement>(e => e.Name.LocalName == localName).FirstOrDefault<XElement>();
+            return elements.Where(e => e.Name.LocalName == localName).FirstOrDefault();
         }
         
         public static IEnumerable<XElement> GetAll(this IEnumerable<XElement> elements, string localName)
         {
-            return elements.Where<XElement>(e => e.Name.LocalName == localName);
+            return elements.Where(e => e.Name.LocalName == localName);
         }
         
         /// <summary>

@@ -20,7 +20,7 @@ namespace BRIDEDEX.CMS.Core.Settings
         private DynamicForm()
         { }
 
-        public DynamicForm(System.Xml.Linq.XElement xml)
+        public DynamicForm(XElement xml)
             : this()
         {         
             if (xml.IsNotNull())
@@ -31,7 +31,7 @@ namespace BRIDEDEX.CMS.Core.Settings
                 Description = xml.Attribute("Description").Value();
 
 
-                var items = xml.Elements().Where<System.Xml.Linq.XElement>(x => x.Name.LocalName == "DynamicFormItem");               
+                var items = xml.Elements().Where(x => x.Name.LocalName == "DynamicFormItem");               
                 foreach(var item in items)
                 {
                     Add(new DynamicFormItem(this, item));

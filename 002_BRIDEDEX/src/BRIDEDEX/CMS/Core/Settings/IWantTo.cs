@@ -13,14 +13,14 @@ namespace BRIDEDEX.CMS.Core.Settings
     /// </summary>
     public class IWantToItem
     {
-        private System.Xml.Linq.XElement item;
+        private XElement item;
 
         public string Title { get; private set; }
 
         private IWantToItem()
         { }
 
-        public IWantToItem(System.Xml.Linq.XElement xml):this()
+        public IWantToItem(XElement xml):this()
         {
             if (xml.IsNotNull())
             {
@@ -34,9 +34,9 @@ namespace BRIDEDEX.CMS.Core.Settings
         /// Links not starting with "http" are rooted at the application, e.g. "about" becomes
         /// Url.Content("~/about").
         /// </summary>
-        public string GetHtml(System.Web.Mvc.UrlHelper Url)
+        public string GetHtml(UrlHelper Url)
         {
-            System.Xml.Linq.XElement root = new System.Xml.Linq.XElement("div", new System.Xml.Linq.XElement("h3", new System.Xml.Linq.XElement("a", new System.Xml.Linq.XAttribute("href", "#"), new System.Xml.Linq.XText(Title))));
+            XElement root = new XElement("div", new XElement("h3", new XElement("a", new XAttribute("href", "#"), new XText(Title))));
             // Works on a copy so the href rewriting does not change the stored XML between
             // requests.
             var result = item.Clone();
@@ -46,7 +46,7 @@ namespace BRIDEDEX.CMS.Core.Settings
                 if (list.Count() > 0)
                 {
                     string src;
-                    foreach (System.Xml.Linq.XElement item in list)
+                    foreach (XElement item in list)
                     {
                         src = item.Attribute("href").Value();
                         if (!src.StartsWith("http"))
@@ -69,7 +69,7 @@ namespace BRIDEDEX.CMS.Core.Settings
                 {
                     // If the content will not parse, it is left out and only the heading is
                     // returned.
-                    System.Xml.Linq.XElement dom = System.Xml.Linq.XElement.Parse(innerHtml);
+                    XElement dom = XElement.Parse(innerHtml);
                     root.Add(dom);
                 }
                 catch { }
@@ -93,7 +93,7 @@ namespace BRIDEDEX.CMS.Core.Settings
             Language = "en-US";
         }
 
-        public IWantToItems(System.Xml.Linq.XElement xml):this()
+        public IWantToItems(XElement xml):this()
         {        
             if(xml.IsNotNull())
             {
@@ -105,7 +105,7 @@ namespace BRIDEDEX.CMS.Core.Settings
             }
     }
 
-        public string GetHtml(System.Web.Mvc.UrlHelper Url)
+        public string GetHtml(UrlHelper Url)
         {
             StringBuilder builder = new StringBuilder();
             foreach (IWantToItem item in this)
