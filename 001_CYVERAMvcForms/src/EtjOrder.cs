@@ -17,10 +17,9 @@ namespace CYVERA.MvcForms
             }
             // The page content is the embedded form resource as it stands, so it is the same for
             // every query.
-            string x = CYVERA.MvcForms.Properties.Resources.EtjOrderForm;
             PluginActionResult result = new PluginActionResult();
             result.Title = "Zamówienie na Edytor Tekstów Jednolitych XML";
-            result.Content = x;
+            result.Content = CYVERA.MvcForms.Properties.Resources.EtjOrderForm;
             return result;
         }
 
@@ -47,8 +46,7 @@ namespace CYVERA.MvcForms
         public string GetHeaderContent()
         {
             // The header script is the embedded resource text, returned unchanged.
-            string javaScript = CYVERA.MvcForms.Properties.Resources.EtjOrderHeader;
-            return javaScript;
+            return CYVERA.MvcForms.Properties.Resources.EtjOrderHeader;
         }
 
     }

@@ -104,9 +104,8 @@ namespace System
         {
             // The input text is ignored; each call returns a new GUID in 8-4-4-4-12 uppercase
             // form.
-            text = Guid.NewGuid().ToString().Replace("{", string.Empty).Replace("}", string.Empty)
+            return Guid.NewGuid().ToString().Replace("{", string.Empty).Replace("}", string.Empty)
                 .ToUpper().Trim();
-            return text;
         }//func
 
         public static string FileGetName(this string text)
