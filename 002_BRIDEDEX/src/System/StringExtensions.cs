@@ -359,11 +359,11 @@ namespace System
         {
             if (!string.IsNullOrEmpty(text) && s.Length > 0)
             {
-                foreach (string srt in s)
+                foreach (string str in s)
                 {
-                    if (!string.IsNullOrEmpty(srt))
+                    if (!string.IsNullOrEmpty(str))
                     {
-                        text = text.Replace(srt, string.Empty);
+                        text = text.Replace(str, string.Empty);
                     }
                 }
             }

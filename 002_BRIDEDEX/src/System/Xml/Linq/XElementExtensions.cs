@@ -178,9 +178,9 @@ namespace System.Xml.Linq
 
                 // ns is put into the pattern as is, so regex characters in it such as dots act as
                 // wildcards.
-                string newNsXmlStringPatter = @"\b(xmlns=""{0}"")";
+                string newNsXmlStringPattern = @"\b(xmlns=""{0}"")";
 
-                string newNsXmlString = string.Format(newNsXmlStringPatter, ns);
+                string newNsXmlString = string.Format(newNsXmlStringPattern, ns);
 
                 if (Regex.IsMatch(xml, newNsXmlString))
                 {
@@ -197,10 +197,10 @@ namespace System.Xml.Linq
         {           
             // Only descendants are checked, never e itself; an element counts as empty when it has
             // no child elements and its text is blank after trimming.
-            IEnumerable<XElement> element = e.Descendants().Where(xe => xe.Name.LocalName == localName && !xe.HasElements && xe.Value().Trim() == string.Empty);
-            if (element.Count() > 0)
+            IEnumerable<XElement> elements = e.Descendants().Where(xe => xe.Name.LocalName == localName && !xe.HasElements && xe.Value().Trim() == string.Empty);
+            if (elements.Count() > 0)
             {
-                element.Remove();
+                elements.Remove();
             }      
       }
         
@@ -208,10 +208,10 @@ namespace System.Xml.Linq
         {
             if (e != null)
             {
-                IEnumerable<XAttribute> element = e.Attributes().Where(x => x.Name.LocalName == attributeLocalName);
-                if (element.Count() > 0)
+                IEnumerable<XAttribute> attributes = e.Attributes().Where(x => x.Name.LocalName == attributeLocalName);
+                if (attributes.Count() > 0)
                 {
-                    element.Remove();
+                    attributes.Remove();
                 }
             }
             return e;

@@ -86,16 +86,16 @@ namespace BRIDEDEX.CMS.Core.Posts
         string strHref;
         if (aTags.Count() > 0)
         {
-          foreach (var img in aTags)
+          foreach (var aTag in aTags)
           {
-            strHref = img.Attribute("href").Value();
+            strHref = aTag.Attribute("href").Value();
             if (!strHref.StartsWith("http") && !strHref.StartsWith("#") && !strHref.StartsWith("mailto:"))
             {
               if (!strHref.StartsWith("/"))
               {
                 strHref = "/" + strHref;
               }
-              img.Attribute("href").Value = Url.Content("~" + strHref);
+              aTag.Attribute("href").Value = Url.Content("~" + strHref);
             }
           }
         }

@@ -157,9 +157,9 @@ namespace BRIDEDEX.CMS.Core.Reflection {
 				
 				object[] attributes = CurrentAssembly.GetCustomAttributes(typeof(AssemblyTrademarkAttribute), false);
 				if( attributes.Length > 0 ) {
-					AssemblyTrademarkAttribute titleAttribute = (AssemblyTrademarkAttribute)attributes[0];
-					if (titleAttribute.Trademark != "")
-						return titleAttribute.Trademark;
+					AssemblyTrademarkAttribute trademarkAttribute = (AssemblyTrademarkAttribute)attributes[0];
+					if (trademarkAttribute.Trademark != "")
+						return trademarkAttribute.Trademark;
 				}
 				return System.IO.Path.GetFileNameWithoutExtension(CurrentAssembly.CodeBase);
 			}

@@ -45,17 +45,17 @@ namespace BRIDEDEX.CMS.Core.Settings
                 var list = result.Descendants().Where(x => x.Name.LocalName.ToLower() == "a" && x.Attribute("href") != null);
                 if (list.Count() > 0)
                 {
-                    string src;
-                    foreach (XElement item in list)
+                    string href;
+                    foreach (XElement link in list)
                     {
-                        src = item.Attribute("href").Value();
-                        if (!src.StartsWith("http"))
+                        href = link.Attribute("href").Value();
+                        if (!href.StartsWith("http"))
                         {
-                            if (!src.StartsWith("/"))
+                            if (!href.StartsWith("/"))
                             {
-                                src = "/" + src;
+                                href = "/" + href;
                             }
-                            item.Attribute("href").Value = Url.Content("~" + src);
+                            link.Attribute("href").Value = Url.Content("~" + href);
                         }
                     }
                 }
